@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves the camera to one unit in front of the target along its own forward axis, each frame after
+/// movement.
+/// </summary>
+public class CameraFollow : MonoBehaviour
+{
+
+    public GameObject Target;
+
+    void LateUpdate()
+    {
+        Vector3 TargetPosition = Target.transform.position + transform.forward;
+
+        transform.position = TargetPosition;
+    }
+
+}

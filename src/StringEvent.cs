@@ -1,0 +1,10 @@
+using UnityEngine.Events;
+
+
+/// <summary>
+/// A UnityEvent that passes a string.
+/// </summary>
+public class StringEvent : UnityEvent<string>
+{
+
+}

@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Kept across scene loads as the single ad entry point; only the first instance builds and
-/// initializes integrations.
+/// initializes integrations, and a later copy destroys itself.
 /// </summary>
 public class Advertising : MonoBehaviour
 {
@@ -28,6 +28,10 @@ public class Advertising : MonoBehaviour
             {
                 integrations.ForEach(x => x.Initialize());
             }
+        }
+        else
+        {
+            Destroy(gameObject);
         }
     }
 

@@ -8,11 +8,9 @@ using UnityEngine;
 public class Analytics
 {
     private static bool logging = true;
-    /// <summary>
-    /// Until Init runs the list is empty, so every event is dropped.
-    /// </summary>
     private static List<IAnalyticsIntegration> integrations = new List<IAnalyticsIntegration>();
 
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
     public static void Init()
     {
         // Exceptions and failed asserts logged through Unity become analytics events named after
@@ -35,7 +33,6 @@ public class Analytics
             var dict = new Dictionary<string, object>();
             dict.Add("Condition",  condition);
             dict.Add("Stack Trace",  stackTrace);
-            dict.Add("Version", Application.version);
         
             Event(eventName, dict);
         }

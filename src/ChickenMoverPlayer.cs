@@ -8,6 +8,7 @@ public class ChickenMoverPlayer : ChickenMover
         transform.position = new UnityEngine.Vector3(CurrPath.posFrom, 0, 0);
         Speed = Settings.Instance.PlayerSpeed;
         CreateAvatar(GameController.Instance.ChickedData.Find(n => n.charID == Player.Instance.CurrentChicken).chikenPrefab, true);
+        Settings.Instance.bSkinOriginal = Settings.Instance.bCurrentSkin;
     }
 
     public override void OnControl()

@@ -396,6 +396,8 @@ public class GameController : MonoBehaviour
     {
         Pause = true;
         Settings.Instance.PlayerSpeedBoost = 1;
+        Settings.Instance._curentLevel++;
+        Player.Instance.MatchesPlayed++;
         _chickens.First()._cameraController.FacePLayer();
 
         Settings.Instance.AddBabySaved(thisLevelBaby);
@@ -411,6 +413,7 @@ public class GameController : MonoBehaviour
         if (_chickens.First().Alive == false) return;
         Debug.Log("me dead");
         Pause = true;
+        Player.Instance.MatchesPlayed++;
         Settings.Instance.PlayerSpeedBoost = 1;
         _chickens.First().Alive = false;
         _ui.AnimateDeath();

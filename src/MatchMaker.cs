@@ -1,4 +1,3 @@
-using Michsky.MUIP;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,3 @@
-using Michsky.MUIP;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

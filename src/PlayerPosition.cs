@@ -1,0 +1,7 @@
+public enum PlayerPosition
+{
+    Start,
+    CenterToStart,
+    CenterToEnd,
+    End
+}

@@ -276,9 +276,9 @@ public class GameController : MonoBehaviour
 
                 CreateCarSpawner(go);
 
-                // Middle tiles fill the gap between the start and end tiles, giving nextLane - 3
-                // of them; with 3 lanes that makes start plus end only.
-                for (int j = 1; j < nextLane - 2; j++)
+                // Middle tiles fill the gap between the start and end tiles, giving nextLane - 2
+                // of them; with 3 lanes that makes start, one middle and end.
+                for (int j = 1; j < nextLane - 1; j++)
                 {
                     go = Instantiate(Settings.Instance.RoadSets[settingID].MiddleLaneTile[UnityEngine.Random.Range(0,Settings.Instance.RoadSets[settingID].MiddleLaneTile.Count)], transform);
                     go.transform.position = new Vector3(rt + go.GetComponentInChildren<Renderer>().bounds.size.x / 2, step.y, step.z);

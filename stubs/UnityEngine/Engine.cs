@@ -15,8 +15,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static float time { get { return (float)timeD; } }
-        public static float unscaledTime { get { return (float)unscaledTimeD; } }
-        public static float realtimeSinceStartup { get { return (float)unscaledTimeD; } }
         public static int frameCount { get; internal set; }
     }
 
@@ -26,7 +24,6 @@ namespace UnityEngine
         public static void InitState(int seed) { _rng = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : _rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (max - min) * (float)_rng.NextDouble(); }
-        public static float value { get { return (float)_rng.NextDouble(); } }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -70,13 +67,9 @@ namespace UnityEngine
         static Dictionary<string, object> _values = new Dictionary<string, object>();
         public static int GetInt(string key, int defaultValue = 0) { return _values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
         public static void SetInt(string key, int value) { _values[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0) { return _values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
-        public static void SetFloat(string key, float value) { _values[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return _values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static void SetString(string key, string value) { _values[key] = value; }
-        public static bool HasKey(string key) { return _values.ContainsKey(key); }
         public static void DeleteAll() { _values.Clear(); }
-        public static void Save() { }
     }
 
     public struct Touch
@@ -99,7 +92,6 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point;
         public float distance;
         public Collider collider;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
@@ -129,7 +121,7 @@ namespace UnityEngine
                     far = Math.Min(far, Math.Max(t1, t2));
                     miss = near > far;
                 }
-                if (!miss && near < hit.distance) hit = new RaycastHit { distance = near, point = ray.origin + ray.direction * near, collider = c };
+                if (!miss && near < hit.distance) hit = new RaycastHit { distance = near, collider = c };
             }
             return hit.collider != null;
         }
@@ -164,12 +156,10 @@ namespace UnityEngine
         public Collision(Collider other) { collider = other; }
         public Collider collider { get; private set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Bounds localBounds = new Bounds(Vector3.zero, Vector3.one);
         public Bounds bounds { get { return Collider.WorldBox(transform, localBounds.center, localBounds.size); } }
     }
@@ -177,7 +167,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         Dictionary<int, object> _parameters = new Dictionary<int, object>();
-        public float normalizedTime { get; private set; }
+        float _normalizedTime;
 
         public static int StringToHash(string name)
         {
@@ -190,29 +180,20 @@ namespace UnityEngine
         }
 
         public void SetBool(int id, bool value) { _parameters[id] = value; }
-        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
-        public bool GetBool(int id) { return _parameters.TryGetValue(id, out var v) && (bool)v; }
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public void SetFloat(int id, float value) { _parameters[id] = value; }
-        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-        public float GetFloat(int id) { return _parameters.TryGetValue(id, out var v) ? (float)v : 0; }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-        public void SetTrigger(string name) { SetBool(name, true); }
-        public void ForceStateNormalizedTime(float time) { normalizedTime = time; }
+        public void ForceStateNormalizedTime(float time) { _normalizedTime = time; }
     }
 
     public class AudioSource : Behaviour
     {
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Camera : Behaviour
@@ -228,7 +209,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) { return StandIn.Load(path); }
-        public static T Load<T>(string path) where T : Object { return StandIn.Load(path) as T; }
     }
 
     public class ScriptableObject : Object

@@ -49,11 +49,6 @@ namespace UnityEngine
             while (t.parent != null) t = t.parent;
             t.gameObject.keep = true;
         }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return StandIn.objects.Where(g => g && g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-        }
     }
 
     public sealed class GameObject : Object
@@ -164,12 +159,10 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return StandIn.StartCoroutine(this, routine); }
         public void StopAllCoroutines() { StandIn.routines.RemoveAll(r => r.owner == this); }
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1); }
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             StandIn.invokes.Add(new StandIn.Invocation { owner = this, method = methodName, next = Time.time + time, rate = repeatRate });
         }
-        public void CancelInvoke() { StandIn.invokes.RemoveAll(i => i.owner == this); }
     }
 
     public class Transform : Component, IEnumerable
@@ -193,18 +186,14 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-        public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
         {

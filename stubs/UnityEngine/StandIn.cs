@@ -84,7 +84,7 @@ namespace UnityEngine
                 if (!i.owner) invokes.Remove(i);
                 else if (Time.timeD >= i.next - 1e-6)
                 {
-                    if (i.rate < 0) invokes.Remove(i); else i.next += i.rate;
+                    i.next += i.rate;
                     Send(i.owner, i.method);
                 }
             }
@@ -355,7 +355,7 @@ namespace UnityEngine
                 for (var t = pair.Key.GetType(); t != typeof(Component); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+                        if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
                         object v = f.GetValue(pair.Key);
                         if (Copyable(f.FieldType, v)) f.SetValue(pair.Value, Remap(v, map));
                     }
@@ -366,7 +366,7 @@ namespace UnityEngine
         static bool Copyable(Type type, object v)
         {
             return type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type) || v is IList
-                || (type.IsSerializable && type.Assembly == typeof(StandIn).Assembly && !typeof(UnityEventBase).IsAssignableFrom(type));
+                || (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly == typeof(StandIn).Assembly && !typeof(UnityEventBase).IsAssignableFrom(type));
         }
 
         static object Remap(object v, Dictionary<Object, Object> map)

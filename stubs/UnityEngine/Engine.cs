@@ -108,15 +108,15 @@ namespace UnityEngine
             foreach (var c in StandIn.Colliders())
             {
                 Bounds b = c.bounds;
+                Vector3 min = b.min, max = b.max;
+                float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
+                float[] lo = { min.x, min.y, min.z }, hi = { max.x, max.y, max.z };
                 float near = 0, far = float.MaxValue;
                 bool miss = false;
                 for (int a = 0; a < 3 && !miss; a++)
                 {
-                    float o = a == 0 ? ray.origin.x : a == 1 ? ray.origin.y : ray.origin.z;
-                    float d = a == 0 ? ray.direction.x : a == 1 ? ray.direction.y : ray.direction.z;
-                    float lo = a == 0 ? b.min.x : a == 1 ? b.min.y : b.min.z, hi = a == 0 ? b.max.x : a == 1 ? b.max.y : b.max.z;
-                    if (Math.Abs(d) < 1e-6f) { miss = o < lo || o > hi; continue; }
-                    float t1 = (lo - o) / d, t2 = (hi - o) / d;
+                    if (Math.Abs(d[a]) < 1e-6f) { miss = o[a] < lo[a] || o[a] > hi[a]; continue; }
+                    float t1 = (lo[a] - o[a]) / d[a], t2 = (hi[a] - o[a]) / d[a];
                     near = Math.Max(near, Math.Min(t1, t2));
                     far = Math.Min(far, Math.Max(t1, t2));
                     miss = near > far;
@@ -131,7 +131,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         internal static Bounds WorldBox(Transform t, Vector3 center, Vector3 size)
         {
@@ -148,7 +147,7 @@ namespace UnityEngine
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
-        public override Bounds bounds { get { return WorldBox(transform, center, size); } }
+        public Bounds bounds { get { return WorldBox(transform, center, size); } }
     }
 
     public class Collision

@@ -7,6 +7,7 @@ public class BoosterPhoenix : MonoBehaviour
     {
         BoostersUI.Instance.OnPhoenixActivated();
         Settings.Instance.bPhoenixActive = true;
+        Settings.Instance.bSecondLife = false;
         StartCoroutine(Rollback());
     }
 

@@ -32,7 +32,7 @@ public class BoosterSpawner : MonoBehaviour
     private void SpawnBooster()
     {
         //We are not spawning another booster if there is one already
-        if (Random.Range(0, 100) <= Settings.Instance.BoosterSpawnChance && !BoosterAlive)
+        if (Random.Range(0, 100) < Settings.Instance.BoosterSpawnChance && !BoosterAlive)
         {
             GameObject booster =
                 Instantiate(BoostersPrefabs[Random.Range(0, BoostersPrefabs.Count)]);

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Moves the camera to one unit in front of the target along its own forward axis, each frame after
-/// movement.
+/// Moves the camera to one unit in front of the target along the target's forward axis, each frame
+/// after movement.
 /// </summary>
 public class CameraFollow : MonoBehaviour
 {
@@ -11,7 +11,7 @@ public class CameraFollow : MonoBehaviour
 
     void LateUpdate()
     {
-        Vector3 TargetPosition = Target.transform.position + transform.forward;
+        Vector3 TargetPosition = Target.transform.position + Target.transform.forward;
 
         transform.position = TargetPosition;
     }

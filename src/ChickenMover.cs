@@ -188,6 +188,7 @@ public abstract class ChickenMover : MonoBehaviour
         // index 0, every leg has been crossed and the run is over.
         if ((transform.position.x > _path.current.posTo && _path.current.posFrom < _path.current.posTo) || (transform.position.x < _path.current.posTo && _path.current.posFrom > _path.current.posTo))
         {
+            transform.position = new Vector3(_path.current.posTo, transform.position.y, transform.position.z);
             _path.next();
             OnReachWP(_path.Index == 0);
         }
@@ -289,6 +290,8 @@ public abstract class ChickenMover : MonoBehaviour
         _path.Reset();
         transform.position = new Vector3(_path.current.posFrom, transform.position.y, transform.position.z);
         _wayPointsPassed = 0;
+        _camRotated = 0;
+        transform.localScale = new Vector3(1, 1, 1);
         OnReachWP();
         if (_cameraController)
         {
@@ -350,7 +353,7 @@ public abstract class ChickenMover : MonoBehaviour
     protected bool IsBeginWP()
     {
         // Exact float equality; it is reliable because Update snaps the position to posFrom
-        // whenever the chicken backs past it.
+        // whenever the chicken backs past it or reaches the leg from the one before.
         return _path.current.posFrom == transform.position.x;
     }
 
@@ -369,9 +372,9 @@ public abstract class ChickenMover : MonoBehaviour
 
         var normalCollider = GetComponentInChildren<BoxCollider>();
 
-        if(obj.GetComponent<BoxCollider>() != null)
+        if(instance.GetComponent<BoxCollider>() != null)
         {
-            obj.GetComponent<BoxCollider>().enabled = false;
+            instance.GetComponent<BoxCollider>().enabled = false;
         }
 
         var newCollider = gameObject.AddComponent<BoxCollider>();
@@ -472,7 +475,6 @@ public abstract class ChickenMover : MonoBehaviour
         transform.localScale = new Vector3(.1f, .1f, .1f);
         GameObject.Find("PhoenixEgg").transform.localScale = new Vector3(20f, 20f, 20f);
         GameObject.Find("HatchTime_txt").AddComponent<CountDownTimer>();
-        Settings.Instance.bSecondLife = false;
         BoostersUI.Instance.OnPhoenixDeactivated();
         StartCoroutine(PhoenixRelease());
     }

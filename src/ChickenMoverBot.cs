@@ -26,7 +26,7 @@ public class ChickenMoverBot : ChickenMover
         var end = PathPosition <= 0.5f ? CurrPath.posFrom : (CurrPath.posTo + CurrPath.posFrom) / 2;
 
         // When backing up, it stops near the spot it is retreating to instead of backing further.
-        if (Direction == Direction.Negative && Math.Abs(begin - transform.position.x) < 0.5f)
+        if (Direction == Direction.Negative && Math.Abs(end - transform.position.x) < 0.5f)
         {
             Stop();
         }

@@ -40,7 +40,7 @@ public class FirebaseImpl : IAnalyticsIntegration
         // Every value is sent as a string, so segmentation values must not be null.
         var fireBaseParameter = segmentation.ToList().ConvertAll(p => new Parameter(p.Key, p.Value.ToString()));
         
-        FirebaseAnalytics.LogEvent(eventName, fireBaseParameter.ToArray());
+        FirebaseAnalytics.LogEvent(FixEventName(eventName), fireBaseParameter.ToArray());
 
     }
     

@@ -322,6 +322,7 @@ public class GameController : MonoBehaviour
                 var spr= Settings.Instance.BabiesSkins[UnityEngine.Random.Range(0, Settings.Instance.BabiesSkins.Count)];
                 var bb = Instantiate(spr, babiesHolder.transform.GetChild(b));
                 bb.name = "Baby" + b;
+                thisLevelBaby = spr;
                 bb.transform.localScale *= Settings.Instance.BabiesSize;
 
                 // Also places a copy of each baby in the avatar scene, in child b + 1, since child

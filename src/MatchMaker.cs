@@ -18,9 +18,8 @@ public class MatchMaker : MonoBehaviour
     {
         Settings.Instance.eMatchmakingActive = true;
         Settings.Instance.eOneRoadCrossed = false;
-        // Range(0,100) returns 0–99 and <= is used, so a chance of 0 still fires 1% of the time
-        // and 99 or more always fires.
-        if (Random.Range(0, 100) <= Settings.Instance.InterstitialChance)
+        // Range(0,100) returns 0–99, so a chance of 0 never fires and 100 always fires.
+        if (Random.Range(0, 100) < Settings.Instance.InterstitialChance)
         {
             Advertising.main.ShowAds(AdType.Regular, null);
 

@@ -7,7 +7,7 @@ public class MouseDragRotate : MonoBehaviour
 {
     public float speed = 0.2f;
 
-    void FixedUpdate()
+    void Update()
     {
         foreach (Touch touch in Input.touches)
         {

@@ -119,14 +119,14 @@ public class PartsTests : GameTest
     }
 
     [Fact]
-    public void CameraRigStaysOneUnitAlongItsForwardFromThePlayer()
+    public void CameraRigStaysOneUnitAlongThePlayersForward()
     {
         SceneManager.LoadScene(2);
         Do("wait 0.1");
         Find<ChickenRoad.CameraController>("CameraRig").Rotate();
         Do("wait 0.02");
         var player = GameController.Instance.GetPlayerChickenPos().position;
-        Assert.Equal(player - Vector3.forward, GameObject.Find("CameraRig").transform.position);
+        Assert.Equal(player + Vector3.right, GameObject.Find("CameraRig").transform.position);
     }
 
     [Fact]

@@ -71,6 +71,35 @@ public class RaceTests : GameTest
     }
 
     [Fact]
+    public void LettingGoAsALegIsReachedStopsAtItsStart()
+    {
+        Race(1);
+        Do("wait 4");
+        float legStart = G.WaypointsArray[1].x;
+        for (int i = 0; i < 200 && Me.transform.position.x + Me.Speed * 0.02f <= legStart; i++) Do("hold 0.02");
+        Do("wait 0.02");
+        Assert.Equal(legStart, Me.transform.position.x);
+        Assert.Equal(Direction.Zero, Me.Direction);
+    }
+
+    [Fact]
+    public void ResetAfterADeathOnTheTurnedSideFacesTheFirstSideAgain()
+    {
+        Race(1);
+        Do("wait 4", "hold 1.6");
+        var me = Me;
+        var avatars = ChickenMover.getChildGameObject(me.gameObject, "AvatarsGO").transform;
+        Car(me.transform.position);
+        Do("wait 0.02");
+        Assert.Equal(-1, me.transform.localScale.x);
+        G.Reset();
+        me.gameObject.SetActive(true);
+        Do("wait 0.02");
+        Assert.Equal(1, me.transform.localScale.x);
+        Assert.Equal(Quaternion.Euler(0, 90 - Settings.Instance.PlayerAvatarRotation, 0) * Vector3.forward, avatars.GetChild(avatars.childCount - 1).forward);
+    }
+
+    [Fact]
     public void RoadFollowsLevelSettings()
     {
         Player.Instance.CurrentLevel = 2;
@@ -216,6 +245,27 @@ public class RaceTests : GameTest
     }
 
     [Fact]
+    public void BotBackingOffStopsShortOfTheLegStart()
+    {
+        Settings.Instance.LeagueInfo[0].BotStupidityMin = Settings.Instance.LeagueInfo[0].BotStupidityMax = 0.5f;
+        Race(2);
+        var bot = Bots.Single();
+        float legStart = G.WaypointsArray[0].x;
+        Do("wait 4");
+        for (int i = 0; i < 100 && bot.transform.position.x < legStart + 1; i++) Do("wait 0.02");
+        Car(new Vector3(Lane1, 0, bot.transform.position.z));
+        bool stopped = false;
+        for (int i = 0; i < 50 && !stopped; i++)
+        {
+            Do("wait 0.02");
+            stopped = bot.Direction == Direction.Zero;
+        }
+        Assert.True(stopped);
+        Assert.True(bot.Alive);
+        Assert.InRange(bot.transform.position.x, legStart + 0.44f, legStart + 0.5f);
+    }
+
+    [Fact]
     public void CrossingEveryRoadCompletesLevelAndNextRaceIsNextLevel()
     {
         Race(3, true);
@@ -263,6 +313,7 @@ public class RaceTests : GameTest
         Assert.False(booster);
         Assert.False(BoosterSpawner.Instance.BoosterAlive);
         Assert.NotNull(Me.GetComponent(effect));
+        Me.StopMe = true;
         Me.transform.position = new Vector3(G.LevelBounds.y, 0, 0); // next drop is past the end: clamped
         Do("wait 0.5");
         Assert.Equal(G.LevelBounds.y, Boosters.Single().transform.position.x, 3);
@@ -276,6 +327,7 @@ public class RaceTests : GameTest
         var s = Settings.Instance;
         var original = s.bSkinOriginal;
         var avatars = ChickenMover.getChildGameObject(Me.gameObject, "AvatarsGO").transform;
+        foreach (var skin in s.BoosterSkinAvatars) skin.AddComponent<BoxCollider>();
         var picked = new[] { PickUp("Tiny"), PickUp("Skin") };
         Do("wait 1.1");
         Assert.DoesNotContain(picked, b => b);
@@ -283,6 +335,8 @@ public class RaceTests : GameTest
         Assert.Equal(s.TinyScaleMultiplier, Me.transform.localScale.x, 3);
         Assert.Contains(s.bCurrentSkin, s.BoosterSkinAvatars);
         Assert.Equal(s.bCurrentSkin.name + "(Clone)", avatars.GetChild(avatars.childCount - 1).name);
+        Assert.False(avatars.GetChild(avatars.childCount - 1).GetComponent<BoxCollider>().enabled);
+        Assert.True(s.bCurrentSkin.GetComponent<BoxCollider>().enabled);
         Do("wait 5.5");
         Assert.Equal(1, s.PlayerSpeedBoost);
         Assert.Equal(1, Me.transform.localScale.x, 3);
@@ -329,6 +383,25 @@ public class RaceTests : GameTest
         Do("wait 0.02");
         Assert.False(me.Alive);
         Assert.True(GameObject.Find("DeathPanel"));
+    }
+
+    [Fact]
+    public void PhoenixEggIsUsedUpOnTheFirstCarAndTheNextPickupArmsAnother()
+    {
+        foreach (var secondCarKills in new[] { true, false })
+        {
+            Race(1);
+            Do("wait 4");
+            PickUp("Phoenix");
+            Do("wait 0.1");
+            var me = Me;
+            Car(me.transform.position);
+            Do("wait 0.02");
+            if (secondCarKills) Car(me.transform.position);
+            Do("wait 0.02");
+            Assert.Equal(!secondCarKills, me.Alive);
+            Assert.Single(All<CountDownTimer>());
+        }
     }
 
     [Fact]

@@ -11,9 +11,7 @@ public class CameraFollow : MonoBehaviour
 
     void LateUpdate()
     {
-        Vector3 TargetPosition = Target.transform.position + Target.transform.forward;
-
-        transform.position = TargetPosition;
+        transform.position = Target.transform.position + Target.transform.forward;
     }
 
 }

@@ -72,7 +72,7 @@ public class GameController : MonoBehaviour
 
     public int GetAliveChickens()
     {
-        return _chickens.Count(n => n.Alive); ;
+        return _chickens.Count(n => n.Alive);
     }
 
     public int GetFinalPlayerPos()
@@ -111,7 +111,7 @@ public class GameController : MonoBehaviour
         _chickens.Last().OnCarCollision = () => OnPlayerDead();
         _chickens.Last()._cameraController = _camera;
         _camera.Follow.Target = chickenPrefab;
-        _chickens.Last().OnInit(); ;
+        _chickens.Last().OnInit();
 
 
         _chickens.Last().isPlayer = true;

@@ -23,12 +23,10 @@ public class MatchMaker : MonoBehaviour
         {
             Advertising.main.ShowAds(AdType.Regular, null);
 
-            string name = "adv_int_fill";
-
             Dictionary<string, object> parameters = new Dictionary<string, object>();
             parameters.Add("match_count", Player.Instance.MatchesPlayed);
             parameters.Add("level", Settings.Instance._curentLevel);
-            Analytics.Event(name, parameters);
+            Analytics.Event("adv_int_fill", parameters);
         }
 
         if (Player.Instance.FirstPlay == 1)

@@ -66,10 +66,8 @@ public class MenuGUI : MonoBehaviour
     /// </summary>
     public void EditPlayerNameDone()
     {
-        string name = "nick_change";
-
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         parameters.Add("value", Player.Instance.Name);
-        Analytics.Event(name, parameters);
+        Analytics.Event("nick_change", parameters);
     }
 }

@@ -67,7 +67,7 @@ public class PickCharacter : MonoBehaviour
 			var iconScript = _icons[i];
 
 			iconScript.Locked = !ownedChikensIds.Contains(playerInformation.characterClass.availableChikens[i].charID);
-			iconScript.Select = (i == _hss.CurrentPage) ? true : false;
+			iconScript.Select = i == _hss.CurrentPage;
 
 			iconScript._iconImg.color = Color.white;
 			if (!ownedChikensIds.Contains(playerInformation.characterClass.availableChikens[i].charID))
@@ -75,7 +75,7 @@ public class PickCharacter : MonoBehaviour
 				iconScript._iconImg.color = Settings.Instance.LockedAvatarsColor;
 			}
 
-			iconScript.Current = (i == _hss.CurrentPage) ? true : false;
+			iconScript.Current = i == _hss.CurrentPage;
 		}
 	}
 

@@ -14,9 +14,8 @@ public static class RectEx
         // Bounding box of all rects: (0,0,2,2) with (1,1,3,3) gives (0,0,4,4).
         var xMin = Mathf.Min(rect.xMin, other.Select(x => x.xMin).Aggregate(Mathf.Min));
         var yMin = Mathf.Min(rect.yMin, other.Select(x => x.yMin).Aggregate(Mathf.Min));
-        var xMax1 = Mathf.Max(rect.xMax, other.Select(x => x.xMax).Aggregate(Mathf.Max));
+        var xMax = Mathf.Max(rect.xMax, other.Select(x => x.xMax).Aggregate(Mathf.Max));
         var yMax = Mathf.Max(rect.yMax, other.Select(x => x.yMax).Aggregate(Mathf.Max));
-        var xMax = xMax1;
         return Rect.MinMaxRect(xMin, yMin, xMax, yMax);
     }
 }

@@ -46,7 +46,6 @@ public class SnapScrolling : MonoBehaviour
         GameObject CharactersList = GameObject.Find("CharactersList");
         selectedCharacter = CharactersList.GetComponent(typeof(CharacterSelection)) as CharacterSelection;
 
-        GameObject CharactersList2 = GameObject.Find("CharactersList");
         buySkin = CharactersList.GetComponent(typeof(BuySkin)) as BuySkin;
 
         // The inspector value is overwritten, so the carousel always matches the character list

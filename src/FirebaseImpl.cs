@@ -61,7 +61,7 @@ public class FirebaseHolder
     private static Mode mode = Mode.start;
     private static Action onComplete = () => { };
 
-    public static void Init(Action q)
+    public static void Init(Action callback)
     {
         switch (mode)
         {
@@ -87,12 +87,12 @@ public class FirebaseHolder
             case Mode.init:
                 break;
             case Mode.inited:
-                q();
+                callback();
                 return;
         }
 
-        // Reached for start and init; inited has already called q and returned.
-        onComplete += q;
+        // Reached for start and init; inited has already called callback and returned.
+        onComplete += callback;
     }
 
     private enum Mode

@@ -171,10 +171,10 @@ public class GameController : MonoBehaviour
 
 
 
-            float gg = _carSpawnPoint.transform.position.x+carSpawnPointsHolder.transform.GetChild(i).position.x;
+            float spawnX = _carSpawnPoint.transform.position.x+carSpawnPointsHolder.transform.GetChild(i).position.x;
             // _dir flips after each safe area, so lanes between two safe areas share a traffic
             // direction and the next group runs the other way.
-            _carSpawnPoint.transform.position = new Vector3(gg, _carSpawnPoint.transform.position.y, _carSpawnPoint.transform.position.z + (120 * _dir));
+            _carSpawnPoint.transform.position = new Vector3(spawnX, _carSpawnPoint.transform.position.y, _carSpawnPoint.transform.position.z + (120 * _dir));
 
             _carSpawnPoint.AddComponent<CarSpawner>();
             CarSpawner cs = _carSpawnPoint.GetComponent<CarSpawner>();
@@ -228,15 +228,15 @@ public class GameController : MonoBehaviour
         WaypointsArray = new List<Vector3>();
         WaypointsArray.Add(step);
 
-        var ts=Instantiate(Settings.Instance.RoadSets[settingID].RoadsideTile[UnityEngine.Random.Range(0, Settings.Instance.RoadSets[settingID].RoadsideTile.Count)], transform);
-        ts.transform.position = step;
-        LevelBounds.x = ts.transform.position.x;
-        float gLeft = ts.transform.position.x + 0.14f - ts.GetComponentInChildren<Renderer>().bounds.size.x * 2;
-        Instantiate(Settings.Instance.RoadSets[settingID].GrassTile[UnityEngine.Random.Range(0, Settings.Instance.RoadSets[settingID].GrassTile.Count)], transform).transform.position = new Vector3(gLeft - ts.GetComponentInChildren<Renderer>().bounds.size.x * 2, step.y, step.z);
+        var startRoadside=Instantiate(Settings.Instance.RoadSets[settingID].RoadsideTile[UnityEngine.Random.Range(0, Settings.Instance.RoadSets[settingID].RoadsideTile.Count)], transform);
+        startRoadside.transform.position = step;
+        LevelBounds.x = startRoadside.transform.position.x;
+        float gLeft = startRoadside.transform.position.x + 0.14f - startRoadside.GetComponentInChildren<Renderer>().bounds.size.x * 2;
+        Instantiate(Settings.Instance.RoadSets[settingID].GrassTile[UnityEngine.Random.Range(0, Settings.Instance.RoadSets[settingID].GrassTile.Count)], transform).transform.position = new Vector3(gLeft - startRoadside.GetComponentInChildren<Renderer>().bounds.size.x * 2, step.y, step.z);
 
         // rt is the right edge of the placed tiles; each new tile is centred half its width past
         // rt, then rt moves right by its full width.
-        float rt = step.x + ts.GetComponentInChildren<Renderer>().bounds.size.x / 2-0.01f;
+        float rt = step.x + startRoadside.GetComponentInChildren<Renderer>().bounds.size.x / 2-0.01f;
 
         int minLanes = Settings.Instance.Levels[levelStartingPoint].MinLanes;
         int maxLanes = Settings.Instance.Levels[levelStartingPoint].MaxLanes;
@@ -308,26 +308,26 @@ public class GameController : MonoBehaviour
         }
 
 
-        var u=Instantiate(Settings.Instance.RoadSets[settingID].RoadsideTile[UnityEngine.Random.Range(0, Settings.Instance.RoadSets[settingID].RoadsideTile.Count)], transform);
+        var endRoadside=Instantiate(Settings.Instance.RoadSets[settingID].RoadsideTile[UnityEngine.Random.Range(0, Settings.Instance.RoadSets[settingID].RoadsideTile.Count)], transform);
         // Flips the roadside on x so it mirrors the one at the start.
-        u.transform.localScale = new Vector3(-1 * u.transform.localScale.x, u.transform.localScale.y, u.transform.localScale.z);
-        u.transform.position = new Vector3(rt - 0.01f + u.GetComponentInChildren<Renderer>().bounds.size.x / 2, step.y, step.z);
+        endRoadside.transform.localScale = new Vector3(-1 * endRoadside.transform.localScale.x, endRoadside.transform.localScale.y, endRoadside.transform.localScale.z);
+        endRoadside.transform.position = new Vector3(rt - 0.01f + endRoadside.GetComponentInChildren<Renderer>().bounds.size.x / 2, step.y, step.z);
         // LevelBounds spans x from the starting roadside to this one.
-        LevelBounds.y = u.transform.position.x;
-        Transform babiesHolder = u.transform.Find("BabiesGO");
+        LevelBounds.y = endRoadside.transform.position.x;
+        Transform babiesHolder = endRoadside.transform.Find("BabiesGO");
         if (babiesHolder != null)
         {
             for (int b = 0; b < babiesHolder.transform.childCount; b++)
             {
-                var spr= Settings.Instance.BabiesSkins[UnityEngine.Random.Range(0, Settings.Instance.BabiesSkins.Count)];
-                var bb = Instantiate(spr, babiesHolder.transform.GetChild(b));
+                var skin= Settings.Instance.BabiesSkins[UnityEngine.Random.Range(0, Settings.Instance.BabiesSkins.Count)];
+                var bb = Instantiate(skin, babiesHolder.transform.GetChild(b));
                 bb.name = "Baby" + b;
-                thisLevelBaby = spr;
+                thisLevelBaby = skin;
                 bb.transform.localScale *= Settings.Instance.BabiesSize;
 
                 // Also places a copy of each baby in the avatar scene, in child b + 1, since child
                 // 0 holds the main character.
-                var bbRT = Instantiate(spr, _avatarScene.transform.GetChild(b + 1));
+                var bbRT = Instantiate(skin, _avatarScene.transform.GetChild(b + 1));
                 bbRT.transform.localScale *= Settings.Instance.BabiesSize;
                 bbRT.name = "BabyRT" + b;
 
@@ -340,12 +340,12 @@ public class GameController : MonoBehaviour
         avatar.GetComponent<ChickenMoverPlayer>().enabled = false;
 
 
-        WaypointsArray.Add(u.transform.position);
+        WaypointsArray.Add(endRoadside.transform.position);
 
         //spawn end grass area
         
-       float gRight = u.transform.position.x - 0.14f + u.GetComponentInChildren<Renderer>().bounds.size.x * 2 ;
-        Instantiate(Settings.Instance.RoadSets[settingID].GrassTile[UnityEngine.Random.Range(0, Settings.Instance.RoadSets[settingID].GrassTile.Count)], transform).transform.position = new Vector3(gRight + u.GetComponentInChildren<Renderer>().bounds.size.x * 2,step.y,step.z);
+       float gRight = endRoadside.transform.position.x - 0.14f + endRoadside.GetComponentInChildren<Renderer>().bounds.size.x * 2 ;
+        Instantiate(Settings.Instance.RoadSets[settingID].GrassTile[UnityEngine.Random.Range(0, Settings.Instance.RoadSets[settingID].GrassTile.Count)], transform).transform.position = new Vector3(gRight + endRoadside.GetComponentInChildren<Renderer>().bounds.size.x * 2,step.y,step.z);
 
         
 
@@ -372,15 +372,15 @@ public class GameController : MonoBehaviour
     public void ChangePlayerAvatarRND()
     {
         _chickens.First().SkinFX.Play();
-        GameObject spr;
+        GameObject skin;
         // Keeps picking until the skin is neither the current one nor the original; this never
         // ends if BoosterSkinAvatars holds only those two.
         do
         {
-            spr = Settings.Instance.BoosterSkinAvatars[UnityEngine.Random.Range(0, Settings.Instance.BoosterSkinAvatars.Count)];
-        } while (spr == Settings.Instance.bCurrentSkin || spr == Settings.Instance.bSkinOriginal);
-        _chickens.First().CreateAvatar(spr, true);
-        Settings.Instance.bCurrentSkin = spr;
+            skin = Settings.Instance.BoosterSkinAvatars[UnityEngine.Random.Range(0, Settings.Instance.BoosterSkinAvatars.Count)];
+        } while (skin == Settings.Instance.bCurrentSkin || skin == Settings.Instance.bSkinOriginal);
+        _chickens.First().CreateAvatar(skin, true);
+        Settings.Instance.bCurrentSkin = skin;
     }
     public Transform GetPlayerChickenPos ()
     {

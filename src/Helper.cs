@@ -24,10 +24,10 @@ public static class Helper
             x.IsClass && !x.IsAbstract && x.IsSubclassOf(typeof(T)));
     }
 
-    public static T Random<T>(this IEnumerable<T> temp)
+    public static T Random<T>(this IEnumerable<T> source)
     {
         // Range's int maximum is exclusive, giving 0..Count-1; an empty sequence throws in
         // ElementAt.
-        return temp.ElementAt(UnityEngine.Random.Range(0, temp.Count()));
+        return source.ElementAt(UnityEngine.Random.Range(0, source.Count()));
     }
 }

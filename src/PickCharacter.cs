@@ -41,10 +41,10 @@ public class PickCharacter : MonoBehaviour
 			Button iconButton = icon.AddComponent<Button>();
             // A copy of i for the closure, so each button goes to its own page and not to the
             // final loop value.
-            var TT = i;
+            var page = i;
 			iconButton.onClick.AddListener(() =>
 			{
-                _hss.GoToScreen(TT);
+                _hss.GoToScreen(page);
             });
 
            _icons.Add(iconScript);
